@@ -19,9 +19,12 @@ public class Object
         root.Clone(map);
         foreach (var o in map.Values)
         {
-            foreach (var f in o.GetType().GetFields().Where(f => f.GetValue(o) is Object v && map.ContainsKey(v)))
+            foreach (var f in o.GetType().GetFields())
             {
-                f.SetValue(o, map[f.GetValue(o) as Object]);
+                if (f.GetValue(o) is Object v && map.TryGetValue(v, out var copy))
+                {
+                    f.SetValue(o, copy);
+                }
             }
         }
         ((GameObject)map[root]).transform.parent = parent;
