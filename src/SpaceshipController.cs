@@ -59,7 +59,7 @@ public class SpaceshipController : NetworkBehaviour
             return;
         }
 
-        Destroy(crosshairImage);
+        Destroy(crosshairImage.gameObject);
     }
 
     private void Update()

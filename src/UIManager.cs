@@ -15,8 +15,8 @@ public class UIManager : MonoBehaviour
     void Start()
     {
         clientStart.onClick.AddListener(delegate {
-            // While paused the same button ends the session and unpauses; otherwise it starts one.
-            if (manager.paused)
+            // While paused in a session the button ends it and unpauses; otherwise it starts one.
+            if (manager.paused && manager.isClient)
             {
                 NetworkManager.singleton.StopClient();
                 Debug.Log("Client ended");
@@ -30,7 +30,7 @@ public class UIManager : MonoBehaviour
         });
 
         hostStart.onClick.AddListener(delegate {
-            if (manager.paused)
+            if (manager.paused && manager.isServer)
             {
                 NetworkManager.singleton.StopHost();
                 Debug.Log("Host ended");
@@ -49,7 +49,7 @@ public class UIManager : MonoBehaviour
 
         // The buttons are hidden during an active session unless paused, and relabelled so the
         // pause menu shows end actions.
-        if (NetworkServer.active)
+        if (NetworkServer.active || manager.isClient)
         {
             if (!manager.paused)
             {

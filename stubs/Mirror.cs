@@ -1,4 +1,4 @@
-// Stand-in for Mirror with no transport or second machine: a client start spawns the local player, a stop destroys it.
+// Stand-in for Mirror with no transport: a client start spawns the local player, a stop destroys it.
 using UnityEngine;
 
 namespace Mirror;
@@ -7,6 +7,7 @@ public class NetworkBehaviour : MonoBehaviour
 {
     public bool isLocalPlayer;
     public bool isServer => NetworkServer.active;
+    public bool isClient => NetworkManager.singleton.localPlayer != null;
 }
 
 public static class NetworkServer

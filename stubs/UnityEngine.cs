@@ -195,7 +195,6 @@ public static class Engine
     public static void Reset()
     {
         GameObject.scene.Clear();
-        started.Clear();
         Input.axes.Clear();
         Cursor.lockState = CursorLockMode.None;
     }

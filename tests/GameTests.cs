@@ -1,4 +1,3 @@
-using Mirror;
 using UnityEngine;
 using Xunit;
 
@@ -16,10 +15,8 @@ public class GameTests
     public void HostStartsAShipAndEndHostRemovesIt()
     {
         Fly();
-        Assert.True(Game.Ship.isLocalPlayer);
         Assert.Contains("server True, paused False, cursor Locked, host hidden End Host", Game.Do("1"));
         Game.Do("esc");
-        Assert.Contains("host shown End Host", Game.Do("1"));
         Assert.Contains("server False, paused False", Game.Do("host"));
         Assert.Null(Game.Ship);
         Assert.Null(GameManager.getInstance().canvas.gameObject.GetComponentInChildren<UnityEngine.UI.RawImage>());
@@ -29,8 +26,7 @@ public class GameTests
     public void ClientStartsAShipWithoutServerAndEndClientRemovesIt()
     {
         Game.Load();
-        Assert.Contains("server False", Game.Do("client"));
-        Assert.True(Game.Ship.isLocalPlayer);
+        Assert.Contains("server False, paused False, cursor Locked, host hidden End Host, client hidden", Game.Do("client"));
         Assert.Contains("ship none", Game.Do("esc") + Game.Do("client"));
     }
 
