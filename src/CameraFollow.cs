@@ -22,10 +22,9 @@ public class CameraFollow : MonoBehaviour
         }
 
         transform.position = target.position;
-        Quaternion rot = target.rotation;
 
         // Position snaps to the target but rotation eases in; with rotateDamp 10 at 60 fps each
         // frame closes about a sixth of the gap.
-        transform.rotation = Quaternion.Slerp(transform.rotation, rot, rotateDamp * Time.deltaTime);
+        transform.rotation = Quaternion.Slerp(transform.rotation, target.rotation, rotateDamp * Time.deltaTime);
     }
 }
