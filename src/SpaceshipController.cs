@@ -27,7 +27,7 @@ public class SpaceshipController : NetworkBehaviour
     float yaw;
 
     bool shipEnabled;
-    Vector3 targetCamTransform;
+    Vector3 targetCamPosition;
     Vector3 camVelocity;
 
     UIManager uiManager;
@@ -99,7 +99,7 @@ public class SpaceshipController : NetworkBehaviour
 
         // The camera goal is taken before the ship moves, so the camera trails by one frame on top
         // of SmoothDamp.
-        targetCamTransform = transform.position + (transform.rotation * camOffset);
+        targetCamPosition = transform.position + (transform.rotation * camOffset);
 
         transform.position += transform.forward * zMove;
         transform.position += transform.right * xMove;
@@ -107,7 +107,7 @@ public class SpaceshipController : NetworkBehaviour
 
         // SmoothDamp's smooth time here is camDamp times deltaTime, so at 60 fps with camDamp 10
         // it is about 0.17 s and varies with frame rate.
-        cam.transform.position = Vector3.SmoothDamp(cam.transform.position, targetCamTransform, ref camVelocity, camDamp * Time.deltaTime);
+        cam.transform.position = Vector3.SmoothDamp(cam.transform.position, targetCamPosition, ref camVelocity, camDamp * Time.deltaTime);
 
         if (crosshairImage != null)
         {
